@@ -9,7 +9,6 @@ using SelvaTro.Payments;
 using SelvaTro.ServiceReception;
 using SelvaTro.Vehicles;
 using SelvaTro.WorkOrders;
-using SelvaTro.UI;
 
 namespace SelvaTro.UI;
 
